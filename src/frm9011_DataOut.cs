@@ -330,6 +330,8 @@ namespace DrawTools {
                 this.cmbLineName.Items.Add(s);
             }
             // This throws if DRAWAREA_DATA_ALLNAME is empty, because index 0 would not exist.
+            // It also clears OUTPUT_ALL_DATA_FLAG, so the saved value is kept first.
+            bool bAllData = clsCommon.OUTPUT_ALL_DATA_FLAG;
             this.cmbLineName.SelectedIndex = 0;
 
             //
@@ -358,13 +360,13 @@ namespace DrawTools {
                 toolConvData.Text = "座標値変換あり";
             }
             else {
-                tslXAxis.Text = "X-Axis(未設定),";
-                tslYAxis.Text = "Y-Axis(未設定)";
-                toolConvData.Text = "座標値変換なし";
+                tslXAxis.Text = clsCommon.X_AXIS_SETUP_FLAG ? "X-Axis(設定)," : "X-Axis(未設定),";
+                tslYAxis.Text = clsCommon.Y_AXIS_SETUP_FLAG ? "Y-Axis(設定)" : "Y-Axis(未設定)";
+                toolConvData.Text = clsCommon.X_AXIS_SETUP_FLAG || clsCommon.Y_AXIS_SETUP_FLAG ? "座標値変換あり" : "座標値変換なし";
             }
 
             //
-            this.chkAllData.Checked = clsCommon.OUTPUT_ALL_DATA_FLAG;
+            this.chkAllData.Checked = bAllData;
 
             // Each axis button is enabled only when that axis has already been set up.
             btnXaxis.Enabled = true;
@@ -390,13 +392,16 @@ namespace DrawTools {
         //X軸設定
         private void button1_Click(object sender, System.EventArgs e)
         {
-            // The axis dialog is modal and is disposed straight after it closes. Values it changes
-            // are not applied to the grid already shown here.
+            // The axis dialog is modal and is disposed straight after it closes. When it closes
+            // with OK, the grid is rebuilt with the values it stored.
             System.Windows.Forms.Form oneForm = new frm9008_XAxis();
 
             this.ShowInTaskbar = true;
             oneForm.ShowDialog();
             oneForm.Dispose();
+            if (clsCommon.gForm_OkCancelFlag == true) {
+                chkAllData_CheckedChanged(this, System.EventArgs.Empty);
+            }
             this.ShowInTaskbar = true;
             this.Activate();
         }
@@ -411,6 +416,9 @@ namespace DrawTools {
             this.ShowInTaskbar = true;
             oneForm.ShowDialog();
             oneForm.Dispose();
+            if (clsCommon.gForm_OkCancelFlag == true) {
+                chkAllData_CheckedChanged(this, System.EventArgs.Empty);
+            }
             this.ShowInTaskbar = true;
             this.Activate();
         }
@@ -459,8 +467,7 @@ namespace DrawTools {
                 return;
             }
 
-            // Any failure while writing is caught here and dropped, so the user gets no message if
-            // the save fails.
+            // Any failure while writing is caught here and shown to the user.
             try {
 
                 string str = "";
@@ -475,6 +482,7 @@ namespace DrawTools {
                 bool bAll = this.chkAllData.Checked;
 
                 System.IO.StreamWriter resultWriter = new System.IO.StreamWriter(clsCommon.DEF_FILE_OUTPUT_FILE, false, System.Text.Encoding.Default);
+                this.Enabled = false;
 
                 try {
                     //ヘッダ部
@@ -528,16 +536,16 @@ namespace DrawTools {
                                 str = str + str_delimiter + " ";
                             }
                             else {
-                                // The cell text was already formatted with OUTPUT_FORMAT. It is
-                                // parsed back and formatted again. Text that float.Parse cannot
-                                // read throws, and that is caught by the outer handler.
+                                // The cell value is parsed back and formatted with OUTPUT_FORMAT.
+                                // Text that float.Parse cannot read throws, and the outer handler
+                                // reports it.
                                 fValue = float.Parse(this.DataGridView1.Rows[iRows].Cells[iCols].Value.ToString());
                                 str = str + str_delimiter + fValue.ToString(clsCommon.OUTPUT_FORMAT);
                             }
                         }
                         resultWriter.WriteLine(str);
-                        // DoEvents keeps the window responsive during long exports, but it also
-                        // lets other UI events run while the file is open.
+                        // DoEvents keeps the window responsive during long exports. The window is
+                        // disabled until the file is closed, so the grid cannot change meanwhile.
                         System.Windows.Forms.Application.DoEvents();
                     }
                     resultWriter.Close();
@@ -545,13 +553,19 @@ namespace DrawTools {
                 }
                 catch (System.Exception ex) {
                     string s = ex.Message;
+                    throw;
                 }
                 finally {
                     if (resultWriter != null) ((System.IDisposable)resultWriter).Dispose();
+                    this.Enabled = true;
                 }
             }
             catch (System.Exception ex) {
                 string s = ex.Message;
+                System.Windows.Forms.MessageBox.Show("テキスト出力に失敗しました。\n" + s,
+                               "テキスト出力",
+                               System.Windows.Forms.MessageBoxButtons.OK,
+                               System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
@@ -772,8 +786,10 @@ namespace DrawTools {
                 dataGridViewCol1.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.None;
                 dataGridViewCol1.HeaderCell.Style.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
                 // The X column can be sorted but the Y column cannot. Sorting reorders whole rows,
-                // so the pairs of every curve move together.
+                // so the pairs of every curve move together. Its cells hold numbers, so it sorts by
+                // value.
                 dataGridViewCol1.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic; // ソート可能に設定
+                dataGridViewCol1.DefaultCellStyle.Format = clsCommon.OUTPUT_FORMAT;
 
                 this.DataGridView1.Columns.Add(dataGridViewCol1);
 
@@ -841,7 +857,7 @@ namespace DrawTools {
                     this.DataGridView1.Rows[i].Cells[0].Value = iNumber.ToString();
                     // Cell index example: curve 1 uses cells 1 and 2, and curve 3 uses cells 5 and
                     // 6.
-                    this.DataGridView1.Rows[i].Cells[(aNumber * 2) - 1].Value = _XDATA[iIndex].ToString(clsCommon.OUTPUT_FORMAT);
+                    this.DataGridView1.Rows[i].Cells[(aNumber * 2) - 1].Value = _XDATA[iIndex];
                     this.DataGridView1.Rows[i].Cells[(aNumber * 2)].Value = _YDATA[iIndex].ToString(clsCommon.OUTPUT_FORMAT);
 
                     iIndex++;

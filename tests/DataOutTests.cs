@@ -114,16 +114,30 @@ namespace DrawTools.Tests {
             Open(SAMPLE);
             Get<CheckBox>(_form, "chkAllData").Checked = true;
             string path = Path.Combine(_dir, "out.csv");
+            // the dialog starts on the last output file: in this test's folder, whatever folder
+            // Mono's file dialog remembers
+            clsCommon.DEF_FILE_OUTPUT_FILE = Path.Combine(_dir, "last.csv");
             Answer(() => Click(_form, "btnTextOut"),
                    new Step("MessageBoxForm", f => f.DialogResult = DialogResult.OK),
                    new Step("DialogForm", f => {
-                       All(f).OfType<ComboBox>().First(c => c.Text == "").Text = path;
+                       All(f).OfType<ComboBox>().First(c => c.Text == "last.csv").Text = path;
                        All(f).OfType<Button>().First(b => b.Text == "Save").PerformClick();
                    }));
             Assert.AreEqual(path, clsCommon.DEF_FILE_OUTPUT_FILE);
             CollectionAssert.AreEqual(new[] { "curve A [ X ],curve A [ Y ],curve B [ X ],curve B [ Y ]",
                                               "0.000,1.000,12.500,3.162", "25.000,3.162,62.500,100.000",
                                               "50.000,10.000,87.500,316.228", "100.000,1000.000, , " }, File.ReadAllLines(path));
+
+            // the same file again, overwritten while it is locked: the failure is reported
+            string caption = null;
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None)) {
+                Answer(() => Click(_form, "btnTextOut"),
+                       new Step("MessageBoxForm", f => f.DialogResult = DialogResult.OK),
+                       new Step("DialogForm", f => All(f).OfType<Button>().First(b => b.Text == "Save").PerformClick()),
+                       new Step("MessageBoxForm", f => f.DialogResult = DialogResult.OK),
+                       new Step("MessageBoxForm", f => { caption = f.Text; f.DialogResult = DialogResult.OK; }));
+            }
+            Assert.AreEqual("テキスト出力", caption);
         }
 
         [Test]
@@ -162,7 +176,7 @@ namespace DrawTools.Tests {
             Open(Write("X_AXIS,100,300,400,300,1,1000,log", "c,250,120.5"));
             CollectionAssert.AreEqual(new[] { "No.", "c [X]log", "c [ Y ]" }, Headers());
             CollectionAssert.AreEqual(new[] { "1,31.623,120.500" }, Rows());
-            Assert.AreEqual("座標値変換なし", Get<ToolStripLabel>(_form, "toolConvData").Text);
+            Assert.AreEqual("座標値変換あり", Get<ToolStripLabel>(_form, "toolConvData").Text);
             Assert.IsTrue(Get<Button>(_form, "btnXaxis").Enabled);
             Assert.IsFalse(Get<Button>(_form, "btnYaxis").Enabled);
         }
@@ -170,7 +184,7 @@ namespace DrawTools.Tests {
         // ---- the axis dialogs ----
 
         [Test]
-        public void AxisDialogsStoreValuesForTheNextGrid()
+        public void AxisDialogsStoreValuesAndRefreshTheGrid()
         {
             Open(SAMPLE);
             string shownX = null, shownY = null;
@@ -189,9 +203,8 @@ namespace DrawTools.Tests {
                             new object[] { clsCommon.X_AXIS_VALUE_MIN, clsCommon.X_AXIS_VALUE_MAX, clsCommon.X_AXIS_LOG_FLAG,
                                            clsCommon.Y_AXIS_VALUE_MIN, clsCommon.Y_AXIS_VALUE_MAX, clsCommon.Y_AXIS_LOG_FLAG });
 
-            Get<ComboBox>(_form, "cmbLineName").SelectedIndex = 1;
-            CollectionAssert.AreEqual(new[] { "No.", "curve B [X]log", "curve B [ Y ]" }, Headers());
-            Assert.AreEqual("1,2.371,5.000", Rows()[0]);
+            CollectionAssert.AreEqual(new[] { "No.", "curve A [X]log", "curve A [ Y ]" }, Headers());
+            Assert.AreEqual("2,5.623,5.000", Rows()[1]);
         }
 
         [Test]
@@ -265,7 +278,7 @@ namespace DrawTools.Tests {
         private string[] Rows()
         {
             return Grid().Rows.Cast<DataGridViewRow>()
-                         .Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>().Select(c => (string)c.Value))).ToArray();
+                         .Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>().Select(c => (string)c.FormattedValue))).ToArray();
         }
 
         private static IEnumerable<Control> All(Control c)

@@ -556,7 +556,7 @@ namespace DrawTools {
                     throw;
                 }
                 finally {
-                    if (resultWriter != null) ((System.IDisposable)resultWriter).Dispose();
+                    if (resultWriter != null) resultWriter.Dispose();
                     this.Enabled = true;
                 }
             }
@@ -981,13 +981,13 @@ namespace DrawTools {
         /// </summary>
         private bool GET_FindCross(System.Drawing.Point p1, System.Drawing.Point p2, System.Drawing.Point q1, System.Drawing.Point q2, ref System.Drawing.PointF Rp)
         {
-            double p1x = (double)p1.X;
-            double p1y = (double)p1.Y;
+            double p1x = p1.X;
+            double p1y = p1.Y;
             double p2x = (double)p2.X - (double)p1.X;
             double p2y = (double)p2.Y - (double)p1.Y;
 
-            double q1x = (double)q1.X;
-            double q1y = (double)q1.Y;
+            double q1x = q1.X;
+            double q1y = q1.Y;
             double q2x = (double)q2.X - (double)q1.X;
             double q2y = (double)q2.Y - (double)q1.Y;
 
@@ -1032,8 +1032,8 @@ namespace DrawTools {
                 // the line.
                 double d2 = -(dA * aP.X + dB * aP.Y + dC) / (dA * A2 + dB * B2);
 
-                pRet.X = (float)((double)aP.X + d2 * A2);
-                pRet.Y = (float)((double)aP.Y + d2 * B2);
+                pRet.X = (float)(aP.X + d2 * A2);
+                pRet.Y = (float)(aP.Y + d2 * B2);
                 return pRet;
             }
             catch (System.Exception ex) {
@@ -1051,10 +1051,10 @@ namespace DrawTools {
             double dRetValue = 0;
 
             try {
-                double x1 = (double)aA.X;
-                double y1 = (double)aA.Y;
-                double x2 = (double)aB.X;
-                double y2 = (double)aB.Y;
+                double x1 = aA.X;
+                double y1 = aA.Y;
+                double x2 = aB.X;
+                double y2 = aB.Y;
 
                 dRetValue = Math.Pow((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1), 0.5);
             }

@@ -754,12 +754,11 @@ namespace DrawTools {
 
             try {
 
-                int i = aNumber;
                 string sColName;
                 string sColCaption;
 
                 //-------------- X軸変換 --------------
-                sColName = "DataX" + i.ToString().Trim();
+                sColName = "DataX" + aNumber.ToString().Trim();
                 sColCaption = aColumnNameStr.Trim() + " [ X ]";
                 if (clsCommon.X_AXIS_LOG_FLAG == true) {
                     sColCaption = aColumnNameStr.Trim() + " [X]log";
@@ -794,7 +793,7 @@ namespace DrawTools {
                 this.DataGridView1.Columns.Add(dataGridViewCol1);
 
                 //-------------- Y軸変換 --------------
-                sColName = "DataY" + i.ToString().Trim();
+                sColName = "DataY" + aNumber.ToString().Trim();
                 sColCaption = aColumnNameStr.Trim() + " [ Y ]";
                 if (clsCommon.Y_AXIS_LOG_FLAG == true) {
                     sColCaption = aColumnNameStr.Trim() + " [Y]log";

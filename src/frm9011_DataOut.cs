@@ -133,7 +133,7 @@ namespace DrawTools {
             this.btnYaxis.TabIndex = 23;
             this.btnYaxis.Text = "Y 軸 設 定";
             this.btnYaxis.UseVisualStyleBackColor = true;
-            this.btnYaxis.Click += new System.EventHandler(this.button3_Click_1);
+            this.btnYaxis.Click += new System.EventHandler(this.btnYaxis_Click);
             // 
             // chkAllData
             // 
@@ -177,7 +177,7 @@ namespace DrawTools {
             this.btnTextOut.TabIndex = 18;
             this.btnTextOut.Text = "テキスト出力";
             this.btnTextOut.UseVisualStyleBackColor = true;
-            this.btnTextOut.Click += new System.EventHandler(this.button3_Click);
+            this.btnTextOut.Click += new System.EventHandler(this.btnTextOut_Click);
             // 
             // button2
             // 
@@ -197,7 +197,7 @@ namespace DrawTools {
             this.btnXaxis.TabIndex = 16;
             this.btnXaxis.Text = "X 軸 設 定";
             this.btnXaxis.UseVisualStyleBackColor = true;
-            this.btnXaxis.Click += new System.EventHandler(this.button1_Click);
+            this.btnXaxis.Click += new System.EventHandler(this.btnXaxis_Click);
             // 
             // toolStripStatus
             // 
@@ -390,7 +390,7 @@ namespace DrawTools {
         }
 
         //X軸設定
-        private void button1_Click(object sender, System.EventArgs e)
+        private void btnXaxis_Click(object sender, System.EventArgs e)
         {
             // The axis dialog is modal and is disposed straight after it closes. When it closes
             // with OK, the grid is rebuilt with the values it stored.
@@ -409,7 +409,7 @@ namespace DrawTools {
         /// <summary>
         /// Same pattern as the X-axis button, for the Y-axis dialog.
         /// </summary>
-        private void button3_Click_1(object sender, System.EventArgs e)
+        private void btnYaxis_Click(object sender, System.EventArgs e)
         {
             System.Windows.Forms.Form oneForm = new frm9009_YAxis();
 
@@ -424,7 +424,7 @@ namespace DrawTools {
         }
 
         //テキスト出力
-        private void button3_Click(object sender, System.EventArgs e)
+        private void btnTextOut_Click(object sender, System.EventArgs e)
         {
             //
             if (clsCommon.gVERSION_DEMO == true) {

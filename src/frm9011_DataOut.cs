@@ -354,16 +354,9 @@ namespace DrawTools {
             }
 
             //
-            if (clsCommon.X_AXIS_SETUP_FLAG == true && clsCommon.Y_AXIS_SETUP_FLAG == true) {
-                tslXAxis.Text = "X-Axis(設定),";
-                tslYAxis.Text = "Y-Axis(設定)";
-                toolConvData.Text = "座標値変換あり";
-            }
-            else {
-                tslXAxis.Text = clsCommon.X_AXIS_SETUP_FLAG ? "X-Axis(設定)," : "X-Axis(未設定),";
-                tslYAxis.Text = clsCommon.Y_AXIS_SETUP_FLAG ? "Y-Axis(設定)" : "Y-Axis(未設定)";
-                toolConvData.Text = clsCommon.X_AXIS_SETUP_FLAG || clsCommon.Y_AXIS_SETUP_FLAG ? "座標値変換あり" : "座標値変換なし";
-            }
+            tslXAxis.Text = clsCommon.X_AXIS_SETUP_FLAG ? "X-Axis(設定)," : "X-Axis(未設定),";
+            tslYAxis.Text = clsCommon.Y_AXIS_SETUP_FLAG ? "Y-Axis(設定)" : "Y-Axis(未設定)";
+            toolConvData.Text = clsCommon.X_AXIS_SETUP_FLAG || clsCommon.Y_AXIS_SETUP_FLAG ? "座標値変換あり" : "座標値変換なし";
 
             //
             this.chkAllData.Checked = bAllData;
@@ -550,10 +543,6 @@ namespace DrawTools {
                     }
                     resultWriter.Close();
                     resultWriter.Dispose();
-                }
-                catch (System.Exception ex) {
-                    string s = ex.Message;
-                    throw;
                 }
                 finally {
                     if (resultWriter != null) resultWriter.Dispose();
